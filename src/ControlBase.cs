@@ -181,9 +181,7 @@ namespace ControllerLib
                 return PackageResult.ParameterError;
             }
             bool bnget = XxControllerCabinetController.Instance.RequestPost<Object>(SelectedEquipmentManager.Instance.SelectedEquipmentList[0].IpAddress, url, jsonStr, 10);
-            // RequestPost's result is read inverted here: true maps to Error and false to Success,
-            // unlike SendURLData, where true means Success.
-            return bnget ? PackageResult.Error : PackageResult.Success;
+            return bnget ? PackageResult.Success : PackageResult.Error;
         }
 
         public class RegionRect

@@ -42,7 +42,7 @@ namespace ControllerLib.Tests
         private void AssertSet(string jsonStr, string url, string expectedPath, string expectedBody)
         {
             Assert.Equal(PackageResult.Success, control.SendURLData(jsonStr, url));
-            DeviceRequest last = device.Requests[device.Requests.Count - 1];
+            DeviceRequest last = device.Requests[^1];
             Assert.Equal(("PUT", expectedPath, expectedBody), (last.Method, last.Path, last.Body));
         }
 
@@ -143,8 +143,16 @@ namespace ControllerLib.Tests
             Assert.Equal(PackageResult.Error, control.GetURLData(control.GetEDEGainEnUrl()));
             AssertSet(control.GetGainJsonStr(5), control.GetEDEGainEnUrl(), "/api/v1/device/processing/imagequality/ede/gain", "{\"gain\":5}");
             Assert.Equal(PackageResult.Success, control.GetURLData(control.GetEDEGainEnUrl()));
-            DeviceRequest last = device.Requests[device.Requests.Count - 1];
+            DeviceRequest last = device.Requests[^1];
             Assert.Equal(("GET", "/api/v1/device/processing/imagequality/ede/gain"), (last.Method, last.Path));
+        }
+
+        [Fact]
+        public void PostsToTheSelectedDevice()
+        {
+            Assert.Equal(PackageResult.Success, control.PostURLData(control.GetModeJsonStr(), control.GetFrameUrl()));
+            DeviceRequest last = device.Requests[^1];
+            Assert.Equal(("POST", "/api/v1/device/correctionop/cabinets/testvsyncvalue", "{\"mode\":2}"), (last.Method, last.Path, last.Body));
         }
     }
 }
