@@ -149,8 +149,8 @@ namespace ControllerLib
                 }
                 // Only the first selected device receives the request, even when several are
                 // selected.
-                bool bnget = XxControllerCabinetController.Instance.SetControlURL(SelectedEquipmentManager.Instance.SelectedEquipmentList[0].IpAddress, jsonStr, url);
-                return bnget ? PackageResult.Success : PackageResult.Error;
+                bool succeeded = XxControllerCabinetController.Instance.SetControlURL(SelectedEquipmentManager.Instance.SelectedEquipmentList[0].IpAddress, jsonStr, url);
+                return succeeded ? PackageResult.Success : PackageResult.Error;
             }
             catch (Exception e)
             {
@@ -180,8 +180,8 @@ namespace ControllerLib
             {
                 return PackageResult.ParameterError;
             }
-            bool bnget = XxControllerCabinetController.Instance.RequestPost<Object>(SelectedEquipmentManager.Instance.SelectedEquipmentList[0].IpAddress, url, jsonStr, 10);
-            return bnget ? PackageResult.Success : PackageResult.Error;
+            bool succeeded = XxControllerCabinetController.Instance.RequestPost<Object>(SelectedEquipmentManager.Instance.SelectedEquipmentList[0].IpAddress, url, jsonStr, 10);
+            return succeeded ? PackageResult.Success : PackageResult.Error;
         }
 
         public class RegionRect
