@@ -264,33 +264,33 @@ namespace ControllerLib
         /// </summary>
         public string GetControlHitScreenDrawregionJsonStr(Color color, int regionX, int regionY, int regionWidth, int regionHeight)
         {
-            Dictionary<string, Dictionary<string, object>> dic1 = new Dictionary<string, Dictionary<string, object>>();
+            Dictionary<string, Dictionary<string, object>> body = new Dictionary<string, Dictionary<string, object>>();
 
-            Dictionary<string, object> dic2 = new Dictionary<string, object>();
-            dic2["x"] = regionX;
-            dic2["y"] = regionY;
-            dic2["width"] = regionWidth;
-            dic2["height"] = regionHeight;
+            Dictionary<string, object> regionRect = new Dictionary<string, object>();
+            regionRect["x"] = regionX;
+            regionRect["y"] = regionY;
+            regionRect["width"] = regionWidth;
+            regionRect["height"] = regionHeight;
 
-            Dictionary<string, object> dic3 = new Dictionary<string, object>();
+            Dictionary<string, object> singleRect = new Dictionary<string, object>();
             // singlerect is fixed at a 1 by 1 rectangle at the origin, matching the value set in
             // GetControlHitScreenDrawMutiRegionJsonStr.
-            dic3["x"] = 0;
-            dic3["y"] = 0;
-            dic3["width"] = 1;
-            dic3["height"] = 1;
+            singleRect["x"] = 0;
+            singleRect["y"] = 0;
+            singleRect["width"] = 1;
+            singleRect["height"] = 1;
 
-            Dictionary<string, object> dic4 = new Dictionary<string, object>();
-            dic4["r"] = color.R;
-            dic4["g"] = color.G;
-            dic4["b"] = color.B;
+            Dictionary<string, object> rgb = new Dictionary<string, object>();
+            rgb["r"] = color.R;
+            rgb["g"] = color.G;
+            rgb["b"] = color.B;
 
 
-            dic1["regionrect"] = dic2;
-            dic1["singlerect"] = dic3;
-            dic1["color"] = dic4;
+            body["regionrect"] = regionRect;
+            body["singlerect"] = singleRect;
+            body["color"] = rgb;
 
-            return JsonUtils.ToJson(dic1);
+            return JsonUtils.ToJson(body);
         }
 
         /// <summary>
